@@ -36,6 +36,7 @@ public class HeatMapVis2 : MonoBehaviour
 
     void Update()
     {
+        foreach (var point in _vector3S) Graphics.DrawMesh(Mesh, point, Quaternion.identity, Material, 0);
     }
 
     /// <summary>

@@ -1,0 +1,6 @@
+using UnityAtoms;
+
+namespace _Game.Scripts.Combat
+{
+    public class HealthEvent : AtomEvent<Health> { }
+}
