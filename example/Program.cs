@@ -71,7 +71,7 @@ Console.WriteLine($"  after 15 s the bird is gone: {bird == null}");
 Run(16f);
 Console.WriteLine($"  another bird appeared: {world.Spawner.alive != null && world.Spawner.alive != bird}");
 
-Console.WriteLine("J9 heat map");
+Console.WriteLine($"J9 heat map: with no path, {Graphics.drawn.Count} points drawn");
 world.HeatMap.Path = Path.Combine(AppContext.BaseDirectory, "heatmap.txt");
 world.HeatMap.gameObject.SendMessage("OnValidate");
 Engine.Frame(0.02f);

@@ -22,6 +22,15 @@ public class JobTests
 
     void HitPig() => ExecuteEvents.Execute<ILiving>(world.Pig, null, (living, data) => living.ApplyDamage(20f, world.PlayerHealth));
 
+    GameObject SpawnBirdAndWalkUp(GameObject visitor, float height)
+    {
+        Run(760);
+        var bird = world.Spawner.alive;
+        visitor.transform.position = bird.transform.position + new Vector3(-2, height, 0);
+        Run(100);
+        return bird;
+    }
+
     static string PointsFile(params string[] lines)
     {
         var path = Path.GetTempFileName();
@@ -87,10 +96,7 @@ public class JobTests
     [Fact]
     public void ABirdFleesFromThePlayerAndIsGoneAfter15Seconds()
     {
-        Run(760);
-        var bird = world.Spawner.alive;
-        world.Player.transform.position = bird.transform.position + new Vector3(-2, 0.75f, 0);
-        Run(100);
+        var bird = SpawnBirdAndWalkUp(world.Player, 0.75f);
         Assert.True(bird.transform.forward.x > 0.99f);
         Assert.True(bird.transform.position.x > 21f && bird.transform.position.y > 1f);
         Assert.Equal(10f, bird.GetComponent<Rigidbody>().drag);
@@ -102,10 +108,8 @@ public class JobTests
     [Fact]
     public void ABirdIgnoresARigidbodyNotOnThePlayerLayer()
     {
-        Run(760);
-        var bird = world.Spawner.alive;
-        world.Pig.transform.position = bird.transform.position + new Vector3(-2, 0.25f, 0);
-        Run(800);
+        var bird = SpawnBirdAndWalkUp(world.Pig, 0.25f);
+        Run(700);
         Assert.True(bird != null);
         Assert.Equal(0f, bird.GetComponent<Rigidbody>().drag);
     }
