@@ -22,7 +22,6 @@ namespace UnityEngine
             Physics.contacts.Clear();
         }
 
-        // One frame: Start where due, FixedUpdate, the physics step, Update, LateUpdate, due Invoke calls, then destruction.
         public static void Frame(float deltaTime)
         {
             Time.deltaTime = deltaTime;
@@ -59,13 +58,11 @@ namespace UnityEngine
     {
         internal bool destroyed;
 
-        // A destroyed object compares equal to null, as in Unity.
         public static bool operator ==(Object a, Object b) => a is { destroyed: false } ? ReferenceEquals(a, b) : b is not { destroyed: false };
         public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static void Destroy(Object obj) => Engine.destroyQueue.Add(obj);
 
-        // Copies the object with its components' serialized fields; references into the original point at the copy.
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
             var copy = new GameObject { layer = original.layer };
@@ -98,7 +95,6 @@ namespace UnityEngine
         public readonly Transform transform;
         internal readonly List<Component> components = new();
 
-        // A prefab is not part of the scene: it gets no calls until it is instantiated.
         public GameObject(bool prefab = false)
         {
             transform = new Transform { gameObject = this };
@@ -185,7 +181,6 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
     }
 
-    // The renderer is not rebuilt: a frame keeps what it was asked to draw.
     public static class Graphics
     {
         public static readonly List<(Mesh mesh, Vector3 position, Material material)> drawn = new();
@@ -219,7 +214,6 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T>(T handler, BaseEventData eventData);
 
-        // Calls the function on every component of the object that is a T.
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             var handlers = target.components.OfType<T>().ToList();

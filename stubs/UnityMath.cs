@@ -54,7 +54,6 @@ namespace UnityEngine
             return new Vector3(r.X, r.Y, r.Z);
         }
 
-        // Unity applies z, then x, then y, as yaw-pitch-roll does.
         public static Quaternion Euler(Vector3 e) => new(Numerics.Quaternion.CreateFromYawPitchRoll(e.y * Deg, e.x * Deg, e.z * Deg));
 
         public Vector3 eulerAngles

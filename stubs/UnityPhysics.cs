@@ -27,7 +27,6 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
     }
 
-    // Axis-aligned, centred on the transform's position.
     public class BoxCollider : Collider
     {
         public Vector3 size = Vector3.one;
@@ -53,7 +52,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        // The project's layer settings.
         static readonly string[] layers = { "Default", "Terrain", "Player", "Interactable", "Enemy" };
         int mask;
         public static implicit operator int(LayerMask layerMask) => layerMask.mask;
@@ -70,7 +68,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) =>
             SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask);
 
-        // The nearest box on the mask's layers that the ray, widened by the radius, enters within the distance.
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
@@ -91,7 +88,6 @@ namespace UnityEngine
             return hitInfo.collider != null;
         }
 
-        // Moves each body under gravity and drag; its first solid box enters triggers and is pushed out of solid boxes.
         internal static void Step(float deltaTime)
         {
             var boxes = Engine.All<BoxCollider>();
@@ -122,7 +118,6 @@ namespace UnityEngine
                         if (entered) other.gameObject.SendMessage("OnTriggerEnter", own);
                         continue;
                     }
-                    // Sent while the velocity still holds the impact.
                     if (entered) body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other });
                     body.transform.position[axis] -= Math.Sign(gap[axis]) * depth[axis];
                     if (body.velocity[axis] * gap[axis] > 0f) body.velocity[axis] = 0f;
