@@ -14,6 +14,8 @@ public class PlayerSpawnScript : MonoBehaviour
         PlayerRespawnTrigger.OnEvent += Respawn;
     }
 
+    void OnDestroy() => PlayerRespawnTrigger.OnEvent -= Respawn;
+
     void Respawn(bool b) {
         transform.position = PlayerRespawnPosition.Value;
         // Lifted one unit and given a small upward velocity so the player does not start inside

@@ -35,6 +35,7 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
+        public Vector3 relativeVelocity;
     }
 
     public struct Ray
@@ -118,9 +119,10 @@ namespace UnityEngine
                         if (entered) other.gameObject.SendMessage("OnTriggerEnter", own);
                         continue;
                     }
-                    if (entered) body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other });
+                    var relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - body.velocity;
                     body.transform.position[axis] -= Math.Sign(gap[axis]) * depth[axis];
                     if (body.velocity[axis] * gap[axis] > 0f) body.velocity[axis] = 0f;
+                    if (entered) body.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = other, relativeVelocity = relativeVelocity });
                 }
             }
         }

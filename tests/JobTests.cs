@@ -55,9 +55,16 @@ public class JobTests
     public void OnlyALandingOnTerrainAt10UnitsPerSecondOrFasterHurts(float velocityY, string layer, float health)
     {
         var ground = new GameObject { layer = LayerMask.NameToLayer(layer) }.AddComponent<BoxCollider>();
-        world.Player.GetComponent<Rigidbody>().velocity = new Vector3(0, velocityY, 0);
-        world.Player.SendMessage("OnCollisionEnter", new Collision { collider = ground });
+        world.Player.SendMessage("OnCollisionEnter", new Collision { collider = ground, relativeVelocity = new Vector3(0, -velocityY, 0) });
         Assert.Equal(health, world.PlayerHealth.healthAmount, 3);
+    }
+
+    [Fact]
+    public void AFallOntoTheTerrainHurtsByTheSpeedBeforeTheImpact()
+    {
+        world.Player.transform.position = new Vector3(0, 30, 0);
+        Run(150);
+        Assert.Equal(42.7f, world.PlayerHealth.healthAmount, 1);
     }
 
     [Fact]
