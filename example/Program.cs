@@ -17,7 +17,7 @@ void Run(float seconds, float step = 0.02f)
 float Parameter(GameObject gameObject, string name) =>
     Convert.ToSingle(gameObject.GetComponent<Animator>().parameters.GetValueOrDefault(Animator.StringToHash(name), 0f));
 
-Console.WriteLine("J8 interaction: Interact pressed while looking at the item");
+Console.WriteLine("Interaction: Interact pressed while looking at the item");
 Manager.Input.Controlls.Interact.Press();
 Engine.Frame(0.02f);
 Console.WriteLine($"  seesInteractable {world.SeesInteractable.Value}, item gone {world.Item == null}");
@@ -32,7 +32,7 @@ Engine.Frame(0.02f);
 world.Player.transform.position = new Vector3(0, 1, 10);
 Engine.Frame(0.02f);
 
-Console.WriteLine("J1 respawn, J2 fall damage: the player is dropped onto the ground from 30 units");
+Console.WriteLine("Respawn and fall damage: the player is dropped onto the ground from 30 units");
 world.Player.transform.rotation = Quaternion.identity;
 world.Player.transform.position = new Vector3(0, 30, 0);
 Run(3f);
@@ -41,9 +41,9 @@ world.RespawnTrigger.Raise(true);
 Console.WriteLine($"  respawned at {world.Player.transform.position}, velocity {world.Player.GetComponent<Rigidbody>().velocity}");
 Run(2f);
 
-Console.WriteLine($"J3 stamina after 5 s of frames: {world.Stamina.Value:F1} of {world.MaxStamina.Value}");
+Console.WriteLine($"Stamina after 5 s of frames: {world.Stamina.Value:F1} of {world.MaxStamina.Value}");
 
-Console.WriteLine("J6 pig, J7 movement: the pig idles, walks and eats");
+Console.WriteLine("Pig and its movement: the pig idles, walks and eats");
 for (var second = 1; second <= 8; second++)
 {
     Run(1f);
@@ -57,7 +57,7 @@ Console.WriteLine($"  pig health {world.PigHealth.healthAmount}, at {world.Pig.t
 world.Pig.SendMessage("OnDoDamage");
 Console.WriteLine($"  the bite's animation event: player health {world.PlayerHealth.healthAmount}");
 
-Console.WriteLine("J4 bird spawning, J5 bird");
+Console.WriteLine("Bird spawning and the bird");
 world.Player.transform.position = new Vector3(0, 1, 0);
 Run(16f);
 var bird = world.Spawner.alive;
@@ -71,11 +71,11 @@ Console.WriteLine($"  after 15 s the bird is gone: {bird == null}");
 Run(16f);
 Console.WriteLine($"  another bird appeared: {world.Spawner.alive != null && world.Spawner.alive != bird}");
 
-Console.WriteLine($"J9 heat map: with no path, {Graphics.drawn.Count} points drawn");
+Console.WriteLine($"Heat map: with no path, {Graphics.drawn.Count} points drawn");
 world.HeatMap.Path = Path.Combine(AppContext.BaseDirectory, "heatmap.txt");
 world.HeatMap.gameObject.SendMessage("OnValidate");
 Engine.Frame(0.02f);
 foreach (var drawn in Graphics.drawn) Console.WriteLine($"  drawn at {drawn.position}");
 
 var quest = new QuestData { CurrentQuestState = new IntVariable { Value = 1 }, QuestStates = new[] { 0, 1 }, DeveloperNotices = new[] { "start", "found the pig" } };
-Console.WriteLine($"J10 quest data: state {quest.CurrentQuestState.Value}, notice \"{quest.DeveloperNotices[quest.CurrentQuestState.Value]}\"");
+Console.WriteLine($"Quest data: state {quest.CurrentQuestState.Value}, notice \"{quest.DeveloperNotices[quest.CurrentQuestState.Value]}\"");
