@@ -33,16 +33,16 @@ namespace _Game.Scripts.DialogSystem
         // Update is called once per frame
         void Update()
         {
-            var position = new Ray(camera.transform.position, camera.transform.forward);
+            var ray = new Ray(camera.transform.position, camera.transform.forward);
             // A thin sphere cast, 3 units from the camera, against both layers; hits without a
             // rigidbody are ignored.
-            if (Physics.SphereCast(position, 0.1f, out var result, 3f,  interactableLayer | EnemyLayer))
+            if (Physics.SphereCast(ray, 0.1f, out var result, 3f,  interactableLayer | EnemyLayer))
             {
                 if (result.rigidbody == null)
                     return;
                 // Anything hit that is not on the interactable layer is treated as an enemy whose
                 // health is shown.
-                int hitLayer = (1 << result.rigidbody.gameObject.layer) & ((int)(interactableLayer));
+                int hitLayer = (1 << result.rigidbody.gameObject.layer) & interactableLayer;
                 if (hitLayer != 0)
                 {
                     seesInteractable.Value = true;
