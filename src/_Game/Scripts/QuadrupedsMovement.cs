@@ -50,10 +50,10 @@ namespace _Game.Scripts
             Vector3 projF = Vector3.ProjectOnPlane(transform.forward, Vector3.up);
             Vector3 projR = Vector3.ProjectOnPlane(transform.right, Vector3.up);
 
-            Vector3 playerToTarget = new Vector3(inputXY.x, transform.position.y, inputXY.y) - transform.position;
+            Vector3 toTarget = new Vector3(inputXY.x, transform.position.y, inputXY.y) - transform.position;
             // Within 0.5 units of the target it stops pushing but still levels itself and applies
             // gravity.
-            if (playerToTarget.sqrMagnitude < 0.5f * 0.5f)
+            if (toTarget.sqrMagnitude < 0.5f * 0.5f)
             {
                 transform.rotation = Quaternion.RotateTowards(transform.rotation,
                     Quaternion.LookRotation(projF, Vector3.up), 80f);
@@ -64,7 +64,7 @@ namespace _Game.Scripts
             }
             float speed = running ? this.speed : walkSpeedInternal;
 
-            Vector3 inputDirection = playerToTarget.normalized;
+            Vector3 inputDirection = toTarget.normalized;
             
             Quaternion target = Quaternion.RotateTowards(transform.rotation,
                 Quaternion.LookRotation(inputDirection, Vector3.up), rotationSpeed);
