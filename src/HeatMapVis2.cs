@@ -12,7 +12,7 @@ public class HeatMapVis2 : MonoBehaviour
 
     public string Path;
 
-    List<Vector3> _vector3S = new List<Vector3>();
+    List<Vector3> _points = new List<Vector3>();
 
     /// <summary>
     /// Reloads the points whenever an inspector value changes, so editing Path takes effect without
@@ -25,18 +25,18 @@ public class HeatMapVis2 : MonoBehaviour
 
     void Start()
     {
-        _vector3S.Clear();
+        _points.Clear();
         if (Mesh == null || Material == null || string.IsNullOrWhiteSpace(Path)) return;
         if (!File.Exists(Path)) return;
         // The first line is skipped and each remaining line loses its first four characters before
         // the rest is parsed as "(x,y,z)" with invariant culture.
-        _vector3S = File.ReadLines(Path).Skip(1).Select(line => line.Substring(4)).Select(StringToVector3).ToList();
+        _points = File.ReadLines(Path).Skip(1).Select(line => line.Substring(4)).Select(StringToVector3).ToList();
 
     }
 
     void Update()
     {
-        foreach (var point in _vector3S) Graphics.DrawMesh(Mesh, point, Quaternion.identity, Material, 0);
+        foreach (var point in _points) Graphics.DrawMesh(Mesh, point, Quaternion.identity, Material, 0);
     }
 
     /// <summary>
@@ -55,11 +55,9 @@ public class HeatMapVis2 : MonoBehaviour
         string[] sArray = sVector.Split(',');
 
         // store as a Vector3
-        Vector3 result = new Vector3(
+        return new Vector3(
             float.Parse(sArray[0], CultureInfo.InvariantCulture),
             float.Parse(sArray[1], CultureInfo.InvariantCulture),
             float.Parse(sArray[2], CultureInfo.InvariantCulture));
-
-        return result;
     }
 }
